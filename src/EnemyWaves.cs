@@ -135,14 +135,6 @@ public class EnemyWaves : MonoBehaviour {
 		AudioComponent = Sounds.GetComponent<Sounds> ().GetComponent<AudioSource>();
 		GlobalScriptComponent = GlobalScript.GetComponent<GlobalScript>();
 
-		googleAnalytics.StartSession ();
-
-		googleAnalytics.LogScreen ("Wave: " + WaveLevel  + " | Coins: " + PlayerPrefs.GetInt("money") + " | Best: " + BestRound + " | Map: " + PlayerPrefs.GetString("map") + " | Gems: " + ES2.Load<int>("gemsdata.es?encrypt=true&password=CHANGE_ME"));
-		googleAnalytics.LogEvent ("Best", "Wave", PlayerPrefs.GetInt ("BestRound").ToString (), 5);
-		googleAnalytics.LogEvent ("Current", "Wave", WaveLevel.ToString (), 5);
-
-		SpecialEnemiesSpawned = 0;
-
 		if (PlayerPrefs.GetString ("map") == "meadow_island") {
 			BestRound = PlayerPrefs.GetInt("BestRound");
 		}
@@ -152,6 +144,14 @@ public class EnemyWaves : MonoBehaviour {
 		if (PlayerPrefs.GetString ("map") == "mini_island") {
 			BestRound = PlayerPrefs.GetInt("MiniBestRound");
 		}
+
+		googleAnalytics.StartSession ();
+
+		googleAnalytics.LogScreen ("Wave: " + WaveLevel  + " | Coins: " + ES2.Load<int>("coinsdata.es?encrypt=true&password=CHANGE_ME") + " | Best: " + BestRound + " | Map: " + PlayerPrefs.GetString("map") + " | Gems: " + ES2.Load<int>("gemsdata.es?encrypt=true&password=CHANGE_ME"));
+		googleAnalytics.LogEvent ("Best", "Wave", PlayerPrefs.GetInt ("BestRound").ToString (), 5);
+		googleAnalytics.LogEvent ("Current", "Wave", WaveLevel.ToString (), 5);
+
+		SpecialEnemiesSpawned = 0;
 
 		if (PlayerPrefs.GetString ("map") == string.Empty) {
 			EnemyPosition = 9f;
@@ -212,7 +212,7 @@ public class EnemyWaves : MonoBehaviour {
 
 			// Each cleared round adds one enemy to the saved spawn count, e.g. 5 on round 1, 6 on
 			// round 2.
-			ES2.Save (EnemiesSpawned + 1, "enemy.es?tag=spawn&encrypt=true&password=CHANGE_ME");
+			ES2.Save (++EnemiesSpawned, "enemy.es?tag=spawn&encrypt=true&password=CHANGE_ME");
 			// Stores the health and speed that ResetEnemy worked out for this round, so SetEnemy
 			// on the next launch restores enemies at the reached strength.
 			ES2.Save (enemyhealth, "enemy.es?tag=health&encrypt=true&password=CHANGE_ME");
@@ -224,9 +224,8 @@ public class EnemyWaves : MonoBehaviour {
 			
 			WaveRunning = false;
 			EndOfRound = true;
-			// WaveLevel is already the next round here, so the check against 1 is met only if the
-			// saved round was 1 before it was incremented.
-			if (PlayerPrefs.GetInt ("TutorialNotification1") == 1 && WaveLevel == 1) {
+			// WaveLevel is already the next round here, so 2 means the round just cleared was 1.
+			if (PlayerPrefs.GetInt ("TutorialNotification1") == 1 && WaveLevel == 2) {
 				StartCoroutine (TutorialNotification1 ());
 			}
 
@@ -278,8 +277,10 @@ public class EnemyWaves : MonoBehaviour {
 		// round.
 		NextRoundOverlay.SetActive (false);
 		NextRoundOverlay.SetActive (true);
-		googleAnalytics.LogScreen ("Wave: " + WaveLevel  + " | Coins: " + PlayerPrefs.GetInt("money") + " | Best: " + BestRound + " | Map: " + PlayerPrefs.GetString("map") + " | Gems: " + ES2.Load<int>("gemsdata.es?encrypt=true&password=CHANGE_ME"));
+		googleAnalytics.LogScreen ("Wave: " + WaveLevel  + " | Coins: " + ES2.Load<int>("coinsdata.es?encrypt=true&password=CHANGE_ME") + " | Best: " + BestRound + " | Map: " + PlayerPrefs.GetString("map") + " | Gems: " + ES2.Load<int>("gemsdata.es?encrypt=true&password=CHANGE_ME"));
 		googleAnalytics.LogEvent ("Current", "Wave", WaveLevel.ToString (), 5);
+
+		SpecialEnemyHealthMultiplier ();
 
 		// Every third round adds one flying enemy for good, e.g. 1 on the 3rd round started, 2 on
 		// the 6th.
@@ -398,8 +399,8 @@ public class EnemyWaves : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rounds 1 and 2 fix health at 100 and round 3 adds 100, so round 3 gives 200. From round 4
-	/// the ×1.2 branch catches every round, so the later ×1.15 and ×1.1 branches are never reached.
+	/// Rounds 1 and 2 fix health at 100 and round 3 adds 100, so round 3 gives 200. Health then grows
+	/// ×1.2 a round on rounds 4 to 7, ×1.15 on 8 to 16 and ×1.1 from 17 on.
 	/// </summary>
 	public void ResetEnemy() {
 		foreach (GameObject Enemy in EnemyPoolObjects) {
@@ -416,14 +417,14 @@ public class EnemyWaves : MonoBehaviour {
 			} else if (WaveLevel == 3) {
 				Enemy.GetComponent<Enemy> ().OriginalHealth += 100;
 				Enemy.GetComponent<Enemy> ().OriginalSpeed += 0.1f; 
-			} else if (WaveLevel > 3) {
-				Enemy.GetComponent<Enemy>().OriginalHealth *= 1.2f;
+			} else if (WaveLevel > 16) {
+				Enemy.GetComponent<Enemy>().OriginalHealth *= 1.1f;
 				Enemy.GetComponent<Enemy>().OriginalSpeed += 0.1f;
 			} else if (WaveLevel > 7) {
 				Enemy.GetComponent<Enemy>().OriginalHealth *= 1.15f;
 				Enemy.GetComponent<Enemy>().OriginalSpeed += 0.1f;
-			} else if (WaveLevel > 16) {
-				Enemy.GetComponent<Enemy>().OriginalHealth *= 1.1f;
+			} else if (WaveLevel > 3) {
+				Enemy.GetComponent<Enemy>().OriginalHealth *= 1.2f;
 				Enemy.GetComponent<Enemy>().OriginalSpeed += 0.1f;
 			}
 		}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GlobalScript : MonoBehaviour {
+	public bool GameOver = false;
+
+	public Notifications NotificationsComponent;
+}

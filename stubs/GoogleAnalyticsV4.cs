@@ -1,0 +1,18 @@
+// Stand-in for the Google Analytics V4 plug-in: there is no analytics service here, so each hit
+// is written to the console instead of being sent.
+using System;
+using UnityEngine;
+
+public class GoogleAnalyticsV4 : MonoBehaviour {
+	public void StartSession () {
+		Console.WriteLine("[analytics] session start");
+	}
+
+	public void LogScreen (string title) {
+		Console.WriteLine("[analytics] screen " + title);
+	}
+
+	public void LogEvent (string eventCategory, string eventAction, string eventLabel, long value) {
+		Console.WriteLine("[analytics] event " + eventCategory + " / " + eventAction + " / " + eventLabel + " / " + value);
+	}
+}
