@@ -56,7 +56,7 @@ public static class ES2 {
 		if (!File.Exists(file)) {
 			return new Dictionary<string, string>();
 		}
-		return File.ReadAllLines(file).ToDictionary(l => l.Substring(0, l.IndexOf('=')), l => l.Substring(l.IndexOf('=') + 1));
+		return File.ReadAllLines(file).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
 	}
 
 	static Aes Cipher (string password) {

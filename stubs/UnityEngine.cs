@@ -234,8 +234,8 @@ namespace UnityEngine {
 		internal static void Load () {
 			prefs.Clear();
 			if (File.Exists(FilePath)) {
-				foreach (string line in File.ReadAllLines(FilePath).Where(l => l.Contains('='))) {
-					prefs[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+				foreach (string[] pair in File.ReadAllLines(FilePath).Select(l => l.Split('=', 2)).Where(p => p.Length == 2)) {
+					prefs[pair[0]] = pair[1];
 				}
 			}
 		}
