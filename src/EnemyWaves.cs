@@ -178,6 +178,11 @@ public class EnemyWaves : MonoBehaviour {
 		}
 
 		EnemiesSpawned = ES2.Load<int> ("enemy.es?tag=spawn&encrypt=true&password=CHANGE_ME");
+		// The bases that the multipliers scale from, so a session that starts past the first rounds
+		// goes on from the saved health and speed and from the flying enemy's own health.
+		EnemyHealth = ES2.Load<float> ("enemy.es?tag=health&encrypt=true&password=CHANGE_ME");
+		EnemySpeed = ES2.Load<float> ("enemy.es?tag=speed&encrypt=true&password=CHANGE_ME");
+		SpecialEnemyHealth = SpecialEnemies[0].GetComponent<Enemy>().health;
 
 		DeadEnemyObjects.AddRange (EnemyPoolObjects);
 

@@ -150,9 +150,7 @@ public class EnemyWavesTests : IDisposable {
 		Assert.False (Waves.EndOfRoundUI.activeSelf);
 	}
 
-	[Fact]
-	public void TheThirdRoundOfASessionEndsOnlyOnceItsFlyingEnemyIsDead () {
-		Build ();
+	Enemy PlayToTheFlyingEnemy () {
 		PlayRound ();
 		PlayRound ();
 		Waves.NextRound.onClick.Invoke ();
@@ -162,6 +160,13 @@ public class EnemyWavesTests : IDisposable {
 			flying = Object.FindObjectsOfType<Enemy> ().FirstOrDefault (e => !Waves.EnemyPoolObjects.Contains (e.gameObject));
 			return flying != null && !Waves.WaveStart;
 		});
+		return flying;
+	}
+
+	[Fact]
+	public void TheThirdRoundOfASessionEndsOnlyOnceItsFlyingEnemyIsDead () {
+		Build ();
+		Enemy flying = PlayToTheFlyingEnemy ();
 		Assert.Equal (50f, flying.health);
 		for (int frame = 0; frame < 100; frame++) {
 			Engine.Frame (0.02f);
@@ -171,6 +176,11 @@ public class EnemyWavesTests : IDisposable {
 
 		flying.health = 0f;
 		RunUntil (() => Waves.EndOfRoundUI.activeSelf);
+
+		// A session that starts at round 4 grows the flying enemy from its own health of 100.
+		Engine.NewScene ();
+		Build ();
+		Assert.Equal (133.1f, PlayToTheFlyingEnemy ().health, 2);
 	}
 
 	[Fact]
@@ -183,6 +193,18 @@ public class EnemyWavesTests : IDisposable {
 		Assert.Equal (new[] { 1, 2, 3, 4, 5 }, spawned.Select (e => e.EnemyPlace));
 		Assert.All (spawned, e => Assert.Equal (new[] { 100f, 1f, -4f }, new[] { e.health, e.speed, e.transform.position.z }));
 		Assert.All (spawned.Skip (1), (e, i) => Assert.True (e.transform.position.x > spawned[i].transform.position.x));
+
+		// A session that starts at round 4 grows them from the saved health and speed.
+		Engine.NewScene ();
+		ES2.Save (4, Round);
+		ES2.Save (200f, Health);
+		ES2.Save (1.3f, Speed);
+		Build ();
+		Waves.StartCoroutine (Waves.StartWave ());
+		RunUntil (() => !Waves.WaveStart);
+		spawned = Object.FindObjectsOfType<Enemy> ();
+		Assert.Equal (5, spawned.Length);
+		Assert.All (spawned, e => Assert.Equal (new[] { 240f, 1.4f }, new[] { e.health, e.speed }, (a, b) => Math.Abs (a - b) < 0.001f));
 	}
 
 	[Theory]
