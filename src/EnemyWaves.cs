@@ -200,9 +200,7 @@ public class EnemyWaves : MonoBehaviour {
 
 			AudioComponent.PlayOneShot(SoundsComponent.EnemiesCleared, 1f);
 			
-			int money = ES2.Load<int>("coinsdata.es?encrypt=true&password=CHANGE_ME");
-			// Pays a flat 200 per cleared round whatever the round number; the money read above is
-			// not used.
+			// Pays a flat 200 per cleared round whatever the round number.
 			MoneyScript.AddMoney(200);
 			MoneyScript.SaveMoney();
 			
