@@ -132,7 +132,7 @@ public class EnemyWaves : MonoBehaviour {
 		RandomAdvice.Add ("The Super Turret is simply a beast. Enough said.\nStart saving your money for this baby!");
 
 		SoundsComponent = Sounds.GetComponent<Sounds> ();
-		AudioComponent = Sounds.GetComponent<Sounds> ().GetComponent<AudioSource>();
+		AudioComponent = Sounds.GetComponent<AudioSource>();
 		GlobalScriptComponent = GlobalScript.GetComponent<GlobalScript>();
 
 		if (PlayerPrefs.GetString ("map") == "meadow_island") {
@@ -221,7 +221,7 @@ public class EnemyWaves : MonoBehaviour {
 			ES2.Save (enemyhealth, "enemy.es?tag=health&encrypt=true&password=CHANGE_ME");
 			ES2.Save (enemyspeed, "enemy.es?tag=speed&encrypt=true&password=CHANGE_ME");
 
-			if (!GlobalScript.GetComponent<GlobalScript>().GameOver) {
+			if (!GlobalScriptComponent.GameOver) {
 				StartCoroutine(ShowEndOfRoundUI(0f));
 			}
 			
