@@ -332,7 +332,7 @@ public class EnemyWaves : MonoBehaviour {
 	/// exclusive, so the last match wins: past round 17 only the ×1.1 step takes effect, e.g. 1000
 	/// becomes 1100.
 	/// </summary>
-	private void EnemyHealthMultiplier1() {
+	private void EnemyHealthMultiplier() {
 		foreach (GameObject Enemy in Enemies) {
 			if (WaveLevel == 1) {
 				Enemy.GetComponent<Enemy>().health = 100f;
@@ -502,13 +502,13 @@ public class EnemyWaves : MonoBehaviour {
 		EnemyCount = 0;
 		
 		if (WaveLevel == 1) {
-			EnemyHealthMultiplier1 ();
+			EnemyHealthMultiplier ();
 		}
 		
 		// AddEnemy stops the prefabs from being scaled again if this runs more than once in a
 		// round; it is cleared once spawning ends.
 		if (WaveLevel > 1  && !AddEnemy) {
-			EnemyHealthMultiplier1();
+			EnemyHealthMultiplier();
 			AddEnemy = true;
 		}
 
