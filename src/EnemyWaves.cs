@@ -87,9 +87,9 @@ public class EnemyWaves : MonoBehaviour {
 	
 	public  List<GameObject> DeadEnemyObjects = new List<GameObject>();
 
-	private float enemyhealth;
+	private float RoundEnemyHealth;
 
-	private float enemyspeed;
+	private float RoundEnemySpeed;
 
 	private Quaternion OriginalEnemyRotation;
 
@@ -218,8 +218,8 @@ public class EnemyWaves : MonoBehaviour {
 			ES2.Save (++EnemiesSpawned, "enemy.es?tag=spawn&encrypt=true&password=CHANGE_ME");
 			// Stores the health and speed that ResetEnemy worked out for this round, so SetEnemy
 			// on the next launch restores enemies at the reached strength.
-			ES2.Save (enemyhealth, "enemy.es?tag=health&encrypt=true&password=CHANGE_ME");
-			ES2.Save (enemyspeed, "enemy.es?tag=speed&encrypt=true&password=CHANGE_ME");
+			ES2.Save (RoundEnemyHealth, "enemy.es?tag=health&encrypt=true&password=CHANGE_ME");
+			ES2.Save (RoundEnemySpeed, "enemy.es?tag=speed&encrypt=true&password=CHANGE_ME");
 
 			if (!GlobalScriptComponent.GameOver) {
 				StartCoroutine(ShowEndOfRoundUI(0f));
@@ -434,8 +434,8 @@ public class EnemyWaves : MonoBehaviour {
 
 		// The first pooled enemy stands for all of them when the new values are saved at end of
 		// round.
-		enemyhealth = EnemyPoolObjects[0].GetComponent<Enemy>().OriginalHealth;
-		enemyspeed = EnemyPoolObjects[0].GetComponent<Enemy>().OriginalSpeed;
+		RoundEnemyHealth = EnemyPoolObjects[0].GetComponent<Enemy>().OriginalHealth;
+		RoundEnemySpeed = EnemyPoolObjects[0].GetComponent<Enemy>().OriginalSpeed;
 	}
 	
 	public void StartWave2(){
@@ -462,7 +462,7 @@ public class EnemyWaves : MonoBehaviour {
 				float RandomTime = Random.Range(1f, 2f);
 				
 				// Faster enemies spawn closer together: at speed 2 the gap is 0.5 to 1 second.
-				yield return new WaitForSeconds (RandomTime / enemyspeed);
+				yield return new WaitForSeconds (RandomTime / RoundEnemySpeed);
 				
 				int RandomEnemy = Random.Range(0, DeadEnemyObjects.Count);
 				
